@@ -101,7 +101,7 @@ public class AccessProviderTests : IDisposable
     {
         Assert.Equal("select top 5 ID,name from goods  where ID not in   ( select top 10 ID from goods    )  ",
             provider.SqlSelectStartLimit(10, 5, "goods", null, "", "ID", "name"));
-        Assert.Equal("select top 5 * from goods  where ID not in   ( select top 10 ID from goods  where price > 1 order by  ID   )   and price > 1 order by  ID",
+        Assert.Equal("select top 5 * from goods  where ID not in   ( select top 10 ID from goods  where price > 1 order by  ID   )   and (price > 1) order by  ID",
             provider.SqlSelectStartLimit(10, 5, "goods", "price > 1", "ID", "*"));
     }
 
@@ -109,10 +109,10 @@ public class AccessProviderTests : IDisposable
     public void WritesAccessSqlPieces()
     {
         Assert.Equal("[a]", provider.QuoteName("a"));
-        Assert.Equal("  cast(a as char)  ", provider.SqlCastVarchar("a", 10));
-        Assert.Equal(" CONCAT(a,b) ", provider.SqlConcat("a", "b"));
-        Assert.Equal(" ifnull(a,0) ", provider.SqlIsNull("a", "0"));
-        Assert.Equal(";select last_insert_id();", provider.SqlGetInsertIncreaseId());
+        Assert.Equal("  CStr(a)  ", provider.SqlCastVarchar("a", 10));
+        Assert.Equal(" (a & b) ", provider.SqlConcat("a", "b"));
+        Assert.Equal(" IIf(IsNull(a),0,a) ", provider.SqlIsNull("a", "0"));
+        Assert.Equal("select @@IDENTITY", provider.SqlGetInsertIncreaseId());
         Assert.Equal('@', provider.GetParameterTag());
         Assert.Equal("Access", provider.getProviderName());
         Assert.Equal("select 1", provider.ProcessCommandText("select 1"));

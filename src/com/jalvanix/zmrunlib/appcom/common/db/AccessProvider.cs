@@ -131,7 +131,7 @@ namespace com.jalvanix.zmrunlib.appcom.common.db
 
         public override string SqlGetInsertIncreaseId()
         {
-            return ";select last_insert_id();";
+            return "select @@IDENTITY";
         }
 
         public override char GetParameterTag()
@@ -147,17 +147,17 @@ namespace com.jalvanix.zmrunlib.appcom.common.db
 
         public override string SqlCastVarchar(string field, int len)
         {
-            return "  cast(" + field + " as char)  ";
+            return "  CStr(" + field + ")  ";
         }
 
         public override string SqlConcat(params string[] fields)
         {
-            return " CONCAT(" + string.Join(",", fields) + ") ";
+            return " (" + string.Join(" & ", fields) + ") ";
         }
 
         public override string SqlIsNull(string field, string nullValue)
         {
-            return " ifnull(" + field + "," + nullValue + ") ";
+            return " IIf(IsNull(" + field + ")," + nullValue + "," + field + ") ";
         }
 
         public override string SqlSelectStartLimit(int start, int count, string Tables, string wheres, string orderbys, params string[] fields)
@@ -186,7 +186,7 @@ namespace com.jalvanix.zmrunlib.appcom.common.db
 
             if (!string.IsNullOrEmpty(wheres))
             {
-                sqllimit += " and " + wheres;
+                sqllimit += " and (" + wheres + ")";
             }
             if (!string.IsNullOrEmpty(orderbys))
             {
