@@ -221,9 +221,9 @@ namespace com.jalvanix.zmrunlib.appcom.common.db
 
             try
             {
-                var shemaTable = cnn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, null, "TABLE" });
+                var schemaTable = cnn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new Object[] { null, null, null, "TABLE" });
 
-                foreach (DataRow row in shemaTable.Rows)
+                foreach (DataRow row in schemaTable.Rows)
                 {
                     tablenames.Add((string)row["TABLE_NAME"]);
                 }
@@ -247,9 +247,9 @@ namespace com.jalvanix.zmrunlib.appcom.common.db
 
             try
             {
-                var shemaTable = cnn.GetOleDbSchemaTable(OleDbSchemaGuid.Views, null);
+                var schemaTable = cnn.GetOleDbSchemaTable(OleDbSchemaGuid.Views, null);
 
-                foreach (DataRow row in shemaTable.Rows)
+                foreach (DataRow row in schemaTable.Rows)
                 {
                     viewnames.Add((string)row["TABLE_NAME"]);
                 }
